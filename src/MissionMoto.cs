@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder with no behaviour, yet the controller still enables it and sends OnBtnAction to it.
+/// </summary>
+public class MissionMoto : MonoBehaviour {
+	
+	void Start () {
+		
+	}
+
+	void Update () {
+	
+	}
+}
