@@ -40,6 +40,8 @@ public class MissionBus : MonoBehaviour {
 			}
 		}
 		
+		// A new mission deals with its own passengers only.
+		passengers.Clear();
 		GetCarGetPos ();
 		InitPassenger ();
 	}
@@ -107,8 +109,8 @@ public class MissionBus : MonoBehaviour {
 			passengersCount = 0;
 			int i = 0;
 			foreach (GameObject p in passengers) {
-				// Assumes every listed passenger was picked up; one without a Passenger component
-				// would throw here.
+				// Only those picked up carry a Passenger component; the one still waiting is skipped.
+				if (!p.GetComponent<Passenger>()) continue;
 				p.GetComponent<Passenger>().child = false;
 				p.GetComponent<Passenger>().GetOutCar(i++);
 				p.GetComponent<DestroyGameObject>().enabled = true;

@@ -296,10 +296,20 @@ namespace UnityEngine
 			return new Vector3(p.x, p.y, p.z);
 		}
 
-		public Vector3 eulerAngles => new Vector3(
-			Angle(MathF.Asin(Math.Clamp(2f * (w * x - y * z), -1f, 1f))),
-			Angle(MathF.Atan2(2f * (w * y + x * z), 1f - 2f * (x * x + y * y))),
-			Angle(MathF.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z))));
+		/// <summary>
+		/// Straight up or down, the turn is all given to y.
+		/// </summary>
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				float sinX = Math.Clamp(2f * (w * x - y * z), -1f, 1f);
+				if (MathF.Abs(sinX) > 0.9999f)
+					return new Vector3(Angle(MathF.Asin(sinX)), Angle(2f * MathF.Atan2(y, w)), 0f);
+				return new Vector3(Angle(MathF.Asin(sinX)), Angle(MathF.Atan2(2f * (w * y + x * z), 1f - 2f * (x * x + y * y))),
+					Angle(MathF.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z))));
+			}
+		}
 
 		private static float Angle(float radians) => (radians * Deg + 360f) % 360f;
 
