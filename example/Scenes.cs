@@ -18,6 +18,8 @@ public static class Scenes
 	{
 		var go = new GameObject(name) { tag = tag };
 		go.transform.parent = parent;
+		if (parent)
+			go.transform.position = parent.position;
 		go.SetActive(active);
 		return go;
 	}
