@@ -72,8 +72,6 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object =>
 			Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
-
-		public override string ToString() => name;
 	}
 
 	public sealed class GameObject : Object
@@ -95,7 +93,6 @@ namespace UnityEngine
 		internal T Attach<T>(T component) where T : Component
 		{
 			component.gameObject = this;
-			component.name = name;
 			components.Add(component);
 			return component;
 		}
@@ -129,8 +126,6 @@ namespace UnityEngine
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-
-		public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 	}
 
 	public class Component : Object
@@ -139,7 +134,6 @@ namespace UnityEngine
 		internal bool awake, started;
 
 		public Transform transform => gameObject.transform;
-		public string tag => gameObject.tag;
 		public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
