@@ -25,6 +25,17 @@ public class MissionTests
 
 	private static string Status() => Obj("lblMissionComplete").activeSelf ? Get<Text>("lblMissionComplete").text : null;
 
+	/// <summary>
+	/// The status is still hidden 0.1 s before the delay is over, and shows 0.1 s after.
+	/// </summary>
+	private static void AssertStatusAfter(float delay, string status)
+	{
+		Host.Run(delay - 0.1f);
+		Assert.Null(Status());
+		Host.Run(0.2f);
+		Assert.Equal(status, Status());
+	}
+
 	[Fact]
 	public void TerrainOfferShowsOrHidesStartButtonUnlessMissionRuns()
 	{
@@ -96,10 +107,7 @@ public class MissionTests
 		Assert.Equal(2, Passengers().Length);
 		Missions.OnBtnAction();
 		Assert.All(Passengers(), p => Assert.True(p.GetComponent<NavMeshAgent>().enabled && p.GetComponent<DestroyGameObject>().enabled));
-		Host.Run(1.9f);
-		Assert.Null(Status());
-		Host.Run(0.2f);
-		Assert.Equal("Mission Complete", Status());
+		AssertStatusAfter(2f, "Mission Complete");
 	}
 
 	[Fact]
@@ -122,10 +130,7 @@ public class MissionTests
 		first[0].GetComponent<DestroyGameObject>().enabled = false;
 		Missions.OnBtnAction();
 		Assert.False(first[0].GetComponent<DestroyGameObject>().enabled);
-		Host.Run(1.9f);
-		Assert.Null(Status());
-		Host.Run(0.2f);
-		Assert.Equal("Mission Complete", Status());
+		AssertStatusAfter(2f, "Mission Complete");
 	}
 
 	[Fact]
@@ -140,10 +145,7 @@ public class MissionTests
 		Missions.OnBtnAction();
 		Assert.True(cargo.activeSelf);
 		Assert.Equal(Obj("cargoPlace").transform.position, cargo.transform.position);
-		Host.Run(1.1f);
-		Assert.Null(Status());
-		Host.Run(0.2f);
-		Assert.Equal("Mission Complete", Status());
+		AssertStatusAfter(1.2f, "Mission Complete");
 	}
 
 	[Fact]
