@@ -25,7 +25,7 @@ public class Compass : MonoBehaviour {
 		// Follows the player in LateUpdate, after movement for the frame is done, held 5 units
 		// above the map plane.
 		m_Transform.position = new Vector3 (player.position.x, mapPlanePosY + 5, player.position.z);
-		m_Transform.rotation = Quaternion.Euler(m_Transform.rotation.x, player.rotation.y, m_Transform.rotation.z);
+		m_Transform.rotation = Quaternion.Euler(m_Transform.rotation.eulerAngles.x, player.rotation.eulerAngles.y, m_Transform.rotation.eulerAngles.z);
 		
 		// Rotate needle to point at target
 		if (target) {

@@ -101,6 +101,7 @@ public class MissionController : MonoBehaviour {
 		missionInProgress = true;
 		compass.SetActive (true);
 		DisableMissionGui ();
+		StopCoroutine("ShowMissionStatus");
 		
 		
 		switch (vehicleType) {
@@ -146,7 +147,8 @@ public class MissionController : MonoBehaviour {
 		if (missionInProgress) {
 			DisableCurMission();
 			lblMissionComplete.GetComponent<UnityEngine.UI.Text>().text = "Mission Complete";
-			// Started by name so the coroutine can also be stopped by name.
+			// Started by name so an earlier status still pending can be stopped by name.
+			StopCoroutine("ShowMissionStatus");
 			StartCoroutine("ShowMissionStatus",delay);
 		}
 	}
@@ -163,6 +165,7 @@ public class MissionController : MonoBehaviour {
 		if (missionInProgress) {
 			DisableCurMission();
 			lblMissionComplete.GetComponent<UnityEngine.UI.Text>().text = "Mission Failed";
+			StopCoroutine("ShowMissionStatus");
 			StartCoroutine("ShowMissionStatus",0.12f);
 		}
 	}

@@ -63,12 +63,12 @@ public class Options : MonoBehaviour {
         {
             foreach (GameObject obj in lowQltyObjects)
             {
-                obj.SetActive(true);
+                obj.SetActive(false);
             }
 
             foreach (GameObject obj in highQltyObjects)
             {
-                obj.SetActive(false);
+                obj.SetActive(true);
             }
 
             cam.farClipPlane = 300f;

@@ -38,7 +38,7 @@ namespace Engine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		internal static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
-		internal static readonly List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
+		internal static readonly List<(MonoBehaviour owner, string name, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, string, IEnumerator, float)>();
 		internal static bool building;
 		internal static string pendingScene;
 
@@ -102,8 +102,8 @@ namespace Engine
 			}
 			foreach (var r in routines.Where(r => r.due <= Time.time).ToList())
 			{
-				routines.Remove(r);
-				Step(r.owner, r.routine);
+				if (routines.Remove(r))
+					Step(r.owner, r.name, r.routine);
 			}
 			foreach (MonoBehaviour b in behaviours)
 				if (Live(b))
@@ -184,17 +184,17 @@ namespace Engine
 		internal static void StartCoroutine(MonoBehaviour owner, string name, object value)
 		{
 			object[] args = value == null ? new object[0] : new[] { value };
-			Step(owner, (IEnumerator)Method(owner.GetType(), name, args.Length).Invoke(owner, args));
+			Step(owner, name, (IEnumerator)Method(owner.GetType(), name, args.Length).Invoke(owner, args));
 		}
 
-		private static void Step(MonoBehaviour owner, IEnumerator routine)
+		private static void Step(MonoBehaviour owner, string name, IEnumerator routine)
 		{
 			if (!owner || !owner.gameObject.activeInHierarchy)
 				return;
 			try
 			{
 				if (routine.MoveNext())
-					routines.Add((owner, routine, Time.time + (routine.Current is WaitForSeconds wait ? wait.seconds : 0f)));
+					routines.Add((owner, name, routine, Time.time + (routine.Current is WaitForSeconds wait ? wait.seconds : 0f)));
 			}
 			catch (Exception e)
 			{

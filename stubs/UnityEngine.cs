@@ -151,6 +151,8 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
 
 		public void StartCoroutine(string methodName, object value = null) => Host.StartCoroutine(this, methodName, value);
+
+		public void StopCoroutine(string methodName) => Host.routines.RemoveAll(r => r.owner == this && r.name == methodName);
 	}
 
 	/// <summary>

@@ -12,16 +12,16 @@ public class LevelTests
 	private static float FarClip => Get<Camera>("MainCamera").farClipPlane;
 
 	[Theory]
-	[InlineData(0, 250f, "Low")]
-	[InlineData(1, 300f, "Normal")]
-	[InlineData(2, 300f, "High")]
-	public void LevelAppliesSavedQuality(int quality, float farClip, string name)
+	[InlineData(0, 250f, "Low", false)]
+	[InlineData(1, 300f, "Normal", false)]
+	[InlineData(2, 300f, "High", true)]
+	public void LevelAppliesSavedQuality(int quality, float farClip, string name, bool high)
 	{
 		Fresh();
 		PlayerPrefs.SetInt("GraphicsQlty", quality);
 		Host.Load("Level05");
-		Assert.True(Obj("lowQlty1").activeSelf && Obj("lowQlty2").activeSelf);
-		Assert.False(Obj("highQlty1").activeSelf || Obj("highQlty2").activeSelf);
+		Assert.True(Obj("lowQlty1").activeSelf != high && Obj("lowQlty2").activeSelf != high);
+		Assert.True(Obj("highQlty1").activeSelf == high && Obj("highQlty2").activeSelf == high);
 		Assert.Equal(farClip, FarClip);
 		Assert.Equal(quality, QualitySettings.GetQualityLevel());
 		Assert.Contains($"analytics: Level Loaded with {name} Graphics", Host.log);
