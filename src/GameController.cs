@@ -61,30 +61,26 @@ public class GameController : MonoBehaviour
 	public void ShowCarControl()
 	{
 		Debug.Log("ShowCarControl");
-		GameObject[] array = personControl;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject control in personControl)
 		{
-			gameObject.SetActive(false);
+			control.SetActive(false);
 		}
-		GameObject[] array2 = carControl;
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject control in carControl)
 		{
-			gameObject2.SetActive(true);
+			control.SetActive(true);
 		}
 	}
 
 	public void ShowPersonControl()
 	{
 		Debug.Log("ShowPersonControl");
-		GameObject[] array = personControl;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject control in personControl)
 		{
-			gameObject.SetActive(true);
+			control.SetActive(true);
 		}
-		GameObject[] array2 = carControl;
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject control in carControl)
 		{
-			gameObject2.SetActive(false);
+			control.SetActive(false);
 		}
 	}
 
@@ -140,7 +136,7 @@ public class GameController : MonoBehaviour
 		Time.timeScale = 1f;
 		AudioListener.pause = false;
 		loadingGui.SetActive(true);
-		if ((bool)AdsManager.Instance)
+		if (AdsManager.Instance)
 		{
 			AdsManager.Instance.ShowAds(Location.Loading);
 		}
@@ -152,7 +148,7 @@ public class GameController : MonoBehaviour
 		Time.timeScale = 1f;
 		AudioListener.pause = false;
 		loadingGui.SetActive(true);
-		if ((bool)AdsManager.Instance)
+		if (AdsManager.Instance)
 		{
 			AdsManager.Instance.ShowAds(Location.Loading);
 		}
@@ -176,17 +172,17 @@ public class GameController : MonoBehaviour
 		isPause = !isPause;
 		AudioListener.pause = isPause;
 		pausePanel.SetActive(isPause);
-		Time.timeScale = ((!isPause) ? 1f : Constants.FREEZE_TIME);
+		Time.timeScale = isPause ? Constants.FREEZE_TIME : 1f;
 	}
 
 	public void AddMoney(int _money)
 	{
 		// The balance is read from PlayerPrefs each time, so it carries across scenes. For
 		// example, 50 plus the 100 reward gives 150.
-		int num = PlayerPrefs.GetInt("Money", 50);
-		num += _money;
-		PlayerPrefs.SetInt("Money", num);
-		money.text = "$ " + num;
+		int balance = PlayerPrefs.GetInt("Money", 50);
+		balance += _money;
+		PlayerPrefs.SetInt("Money", balance);
+		money.text = "$ " + balance;
 	}
 
 	public void AddRandomMoney()
