@@ -18,9 +18,8 @@ public class MainMenu : MonoBehaviour
 	private void Start()
 	{
 		loadingGui.SetActive(false);
-		// An unsaved value defaults to 1. The buttons below store 0 for Low, 1 for Normal and 2
-		// for High.
-		GraphicsQlty graphicsQlty = (GraphicsQlty)PlayerPrefs.GetInt("GraphicsQlty", 1);
+		// An unsaved value defaults to Normal. The buttons below store the enum value as an int.
+		GraphicsQlty graphicsQlty = (GraphicsQlty)PlayerPrefs.GetInt("GraphicsQlty", (int)GraphicsQlty.Normal);
 		switch (graphicsQlty)
 		{
 		case GraphicsQlty.Low:
@@ -46,7 +45,7 @@ public class MainMenu : MonoBehaviour
 		// Clears any test mode so GameController.Test does nothing on a normal start.
 		PlayerPrefs.SetInt("Test", 0);
 		loadingGui.SetActive(true);
-		if ((bool)AdsManager.Instance)
+		if (AdsManager.Instance)
 		{
 			AdsManager.Instance.ShowAds(Location.Loading);
 		}
@@ -65,7 +64,7 @@ public class MainMenu : MonoBehaviour
 
 	public void OnBtnMore()
 	{
-		if ((bool)AdsManager.Instance)
+		if (AdsManager.Instance)
 		{
 			AdsManager.Instance.ShowMoreGames();
 		}
@@ -88,7 +87,7 @@ public class MainMenu : MonoBehaviour
 
 	public void OnBtnHighGraphicsQlty()
 	{
-		PlayerPrefs.SetInt("GraphicsQlty", 2);
+		PlayerPrefs.SetInt("GraphicsQlty", (int)GraphicsQlty.High);
 		btnHighQlty.GetComponent<Image>().color = Color.green;
 		btnNormalQlty.GetComponent<Image>().color = Color.white;
 		btnLowQlty.GetComponent<Image>().color = Color.white;
@@ -98,7 +97,7 @@ public class MainMenu : MonoBehaviour
 
 	public void OnBtnNormalGraphicsQlty()
 	{
-		PlayerPrefs.SetInt("GraphicsQlty", 1);
+		PlayerPrefs.SetInt("GraphicsQlty", (int)GraphicsQlty.Normal);
 		btnHighQlty.GetComponent<Image>().color = Color.white;
 		btnNormalQlty.GetComponent<Image>().color = Color.green;
 		btnLowQlty.GetComponent<Image>().color = Color.white;
@@ -107,7 +106,7 @@ public class MainMenu : MonoBehaviour
 
 	public void OnBtnLowGraphicsQlty()
 	{
-		PlayerPrefs.SetInt("GraphicsQlty", 0);
+		PlayerPrefs.SetInt("GraphicsQlty", (int)GraphicsQlty.Low);
 		btnHighQlty.GetComponent<Image>().color = Color.white;
 		btnNormalQlty.GetComponent<Image>().color = Color.white;
 		btnLowQlty.GetComponent<Image>().color = Color.green;

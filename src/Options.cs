@@ -19,9 +19,9 @@ public class Options : MonoBehaviour {
     void Awake()
     {
 
-        // Missing key reads as 1; a value matching no enum member skips every branch, leaving
+        // Missing key reads as Normal; a value matching no enum member skips every branch, leaving
         // scene settings unchanged.
-        graphicsQlty = (GraphicsQlty)PlayerPrefs.GetInt("GraphicsQlty", 1);
+        graphicsQlty = (GraphicsQlty)PlayerPrefs.GetInt("GraphicsQlty", (int)GraphicsQlty.Normal);
 
         if (graphicsQlty == GraphicsQlty.Low)
         {
