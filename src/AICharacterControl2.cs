@@ -24,7 +24,7 @@ public class AICharacterControl2 : MonoBehaviour
     private float boundsSize = Mathf.NegativeInfinity;
     public float health = 100f;
 
-    private bool reborn = true;
+    private bool alive = true;
     private bool findTarget = false;
     public GameObject moneyPrefab;
 
@@ -38,7 +38,7 @@ public class AICharacterControl2 : MonoBehaviour
         agent.updateRotation = false;
         agent.updatePosition = true;
 
-        DisableRagdoll(false);
+        SetRagdollActive(false);
     }
 
 
@@ -46,7 +46,7 @@ public class AICharacterControl2 : MonoBehaviour
     /// True turns the ragdoll on, so bones are physics-driven and their colliders collide. False
     /// freezes the bones and takes them out of collisions.
     /// </summary>
-    private void DisableRagdoll(bool active)
+    private void SetRagdollActive(bool active)
     {
         Rigidbody[] rigBodies = playerRoot.GetComponentsInChildren<Rigidbody>();
         Collider[] colliders = playerRoot.GetComponentsInChildren<Collider>();
@@ -66,7 +66,7 @@ public class AICharacterControl2 : MonoBehaviour
     private void Damage()
     {
 
-        if (reborn)
+        if (alive)
         {
 
             // Already dead, so further hits are ignored and Die and the analytics event fire only
@@ -97,14 +97,14 @@ public class AICharacterControl2 : MonoBehaviour
         GetComponent<Rigidbody>().isKinematic = true;
         GetComponent<Collider>().isTrigger = true;
         GetComponent<Animator>().enabled = false;
-        DisableRagdoll(true);
+        SetRagdollActive(true);
         PainSound();
         InstantiateMoney();
         // Invoke still fires after this component is disabled below.
         Invoke("HideGO", 10f);
 
         enabled = false;
-        reborn = false;
+        alive = false;
     }
 
     private void HideGO()
@@ -121,10 +121,10 @@ public class AICharacterControl2 : MonoBehaviour
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<Collider>().isTrigger = false;
         GetComponent<Animator>().enabled = true;
-        DisableRagdoll(false);
+        SetRagdollActive(false);
         enabled = true;
         health = 100f;
-        reborn = true;
+        alive = true;
 
     }
 
@@ -210,7 +210,7 @@ public class AICharacterControl2 : MonoBehaviour
             boundsSize = Vector3.Distance(minBoundsPoint, maxBoundsPoint);
         }
 
-        // Geneate a target position
+        // Generate a target position
         Vector3 targetPosition = new Vector3
             (
                 UnityEngine.Random.Range(minBoundsPoint.x, maxBoundsPoint.x),
@@ -227,22 +227,20 @@ public class AICharacterControl2 : MonoBehaviour
     }
 
     void OnCollisionEnter(Collision collision)
+    {
+        if (collision.collider.CompareTag(Constants.VEHICLE_TAG))
+        {
+            // Only vehicles moving faster than 7 units per second kill.
+            if (collision.rigidbody.velocity.magnitude > 7f)
             {
-		
-                if (collision.collider.CompareTag("Vehicle"))
-				
-                {
-				// Only vehicles moving faster than 7 units per second kill.
-				if (collision.rigidbody.velocity.magnitude > 7f)
-                {
-				if (!agent.enabled)
-                        FindObjectOfType<MissionController>().MissionFailed();
-                        Die();
+                if (!agent.enabled)
+                    FindObjectOfType<MissionController>().MissionFailed();
+                Die();
 
-                        Analytics.CustomEvent("Pedastrian Killed by Car");
-                    }
-                }
+                Analytics.CustomEvent("Pedastrian Killed by Car");
             }
+        }
+    }
 
     private void InstantiateMoney()
     {
