@@ -33,10 +33,10 @@ public class Compass : MonoBehaviour {
 			// part.
 			target.position = new Vector3 (target.position.x, mapPlanePosY + 5, target.position.z);
 			Vector3 direction = target.position - m_Transform.position;
-			float dqrMag = direction.sqrMagnitude;
+			float sqrMag = direction.sqrMagnitude;
 			
 			// Hide needle image when target is too close to the player
-			if (dqrMag < closeDistance * closeDistance) {
+			if (sqrMag < closeDistance * closeDistance) {
 				arrow.SetActive (false);
 			} else {
 				arrow.SetActive (true);

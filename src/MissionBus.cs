@@ -50,7 +50,7 @@ public class MissionBus : MonoBehaviour {
 		if (AIContoller.manager) {
 			// Only spawns when an AIContoller manager exists; with none, passenger stays null and
 			// OnBtnAction has nothing to pick up.
-			passenger = (GameObject)Instantiate(childPrefabs[Random.Range(0,childPrefabs.Length)], Vector3.zero, Quaternion.identity);
+			passenger = Instantiate(childPrefabs[Random.Range(0,childPrefabs.Length)], Vector3.zero, Quaternion.identity);
 			passenger.transform.position = passengerGetPoint.position;
 			passenger.transform.rotation = passengerGetPoint.rotation;
 			// Navigation and self-destruction stay off while the passenger waits or rides, and are

@@ -52,7 +52,7 @@ public class MissionCargo : MonoBehaviour {
 	}
 	
 	void InitCargo () {
-		cargo = (GameObject)Instantiate(cargoPrefabs[Random.Range(0,cargoPrefabs.Length)], Vector3.zero, Quaternion.identity);
+		cargo = Instantiate(cargoPrefabs[Random.Range(0,cargoPrefabs.Length)], Vector3.zero, Quaternion.identity);
 		cargo.transform.position = passengerGetPoint.position;
 		cargo.transform.rotation = passengerGetPoint.rotation;
 	}
